@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CameraFlyScript : MonoBehaviour
+{
+	public int Speed;
+
+	public CameraFlyScript()
+	{
+		Speed = 2;
+	}
+
+	public virtual void Update()
+	{
+		// Moves along its own local forward axis; scaling by deltaTime makes Speed units per
+		// second, so 2 gives 2 units per second at any frame rate.
+		transform.Translate(Vector3.forward * Time.deltaTime * Speed);
+	}
+}
