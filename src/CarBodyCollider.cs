@@ -34,7 +34,7 @@ public class CarBodyCollider : MonoBehaviour
 			carDestroyed = true;
 			// Wheel colliders are switched off so the wrecked car stops being driven or held up by
 			// its wheels.
-			Component[] componentsInChildren = gameObject.GetComponentsInChildren(typeof(WheelCollider));
+			Component[] componentsInChildren = this.gameObject.GetComponentsInChildren(typeof(WheelCollider));
 			int i = 0;
 			Component[] array = componentsInChildren;
 			for (int length = array.Length; i < length; i++)
@@ -77,7 +77,7 @@ public class CarBodyCollider : MonoBehaviour
 			transform.localEulerAngles = Vector3.zero;
 			GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
 			carDestroyed = true;
-			Component[] componentsInChildren = gameObject.GetComponentsInChildren(typeof(WheelCollider));
+			Component[] componentsInChildren = this.gameObject.GetComponentsInChildren(typeof(WheelCollider));
 			int i = 0;
 			Component[] array = componentsInChildren;
 			for (int length = array.Length; i < length; i++)

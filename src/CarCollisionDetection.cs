@@ -42,7 +42,7 @@ public class CarCollisionDetection : MonoBehaviour
 			// Swaps the intact body for the wrecked one.
 			Body1.SetActive(false);
 			Body2.SetActive(true);
-			Component[] componentsInChildren = gameObject.GetComponentsInChildren(typeof(WheelCollider));
+			Component[] componentsInChildren = this.gameObject.GetComponentsInChildren(typeof(WheelCollider));
 			int i = 0;
 			Component[] array = componentsInChildren;
 			for (int length = array.Length; i < length; i++)
