@@ -72,8 +72,9 @@ public class CarCollisionDetection : MonoBehaviour
 			StartCoroutine(ShowGameCompleteDialog(4f));
 		}
 		// Water skips the explosion and responds after 1 second instead of 3.
-		if (other.gameObject.name.Equals("plain water"))
+		if (other.gameObject.name.Equals("plain water") && !carDestroyed)
 		{
+			carDestroyed = true;
 			GameObject.Find("Water Jump Sound").GetComponent<AudioSource>().Play();
 			if (PlayerPrefs.GetInt("Checkpoint", 0) > 0)
 			{

@@ -90,6 +90,7 @@ public class JobTests
 	public void WaterPlaysItsSoundThenEndsTheGameAfterASecond()
 	{
 		Program.Meet("plain water");
+		Program.Meet("Road");
 		Program.Run(1.1f);
 		Sees("shown: Body1, Game Over Dialog; sounds: Water Jump Sound;");
 	}
