@@ -34,12 +34,9 @@ public class CarBodyCollider : MonoBehaviour
 			carDestroyed = true;
 			// Wheel colliders are switched off so the wrecked car stops being driven or held up by
 			// its wheels.
-			Component[] componentsInChildren = this.gameObject.GetComponentsInChildren(typeof(WheelCollider));
-			int i = 0;
-			Component[] array = componentsInChildren;
-			for (int length = array.Length; i < length; i++)
+			foreach (WheelCollider wheelCollider in GetComponentsInChildren(typeof(WheelCollider)))
 			{
-				((WheelCollider)array[i]).enabled = false;
+				wheelCollider.enabled = false;
 			}
 			GameObject gameObject = Object.Instantiate(Resources.Load("Prefab/explosion", typeof(GameObject))) as GameObject;
 			gameObject.transform.position = transform.position;
@@ -77,12 +74,9 @@ public class CarBodyCollider : MonoBehaviour
 			transform.localEulerAngles = Vector3.zero;
 			GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
 			carDestroyed = true;
-			Component[] componentsInChildren = this.gameObject.GetComponentsInChildren(typeof(WheelCollider));
-			int i = 0;
-			Component[] array = componentsInChildren;
-			for (int length = array.Length; i < length; i++)
+			foreach (WheelCollider wheelCollider in GetComponentsInChildren(typeof(WheelCollider)))
 			{
-				((WheelCollider)array[i]).enabled = false;
+				wheelCollider.enabled = false;
 			}
 			GameObject gameObject = Object.Instantiate(Resources.Load("Prefab/explosion", typeof(GameObject))) as GameObject;
 			gameObject.transform.position = transform.position;

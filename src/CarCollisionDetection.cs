@@ -42,12 +42,9 @@ public class CarCollisionDetection : MonoBehaviour
 			// Swaps the intact body for the wrecked one.
 			Body1.SetActive(false);
 			Body2.SetActive(true);
-			Component[] componentsInChildren = this.gameObject.GetComponentsInChildren(typeof(WheelCollider));
-			int i = 0;
-			Component[] array = componentsInChildren;
-			for (int length = array.Length; i < length; i++)
+			foreach (WheelCollider wheelCollider in GetComponentsInChildren(typeof(WheelCollider)))
 			{
-				((WheelCollider)array[i]).enabled = false;
+				wheelCollider.enabled = false;
 			}
 			GameObject gameObject = Object.Instantiate(Resources.Load("Prefab/explosion", typeof(GameObject))) as GameObject;
 			gameObject.transform.position = transform.position;

@@ -86,6 +86,8 @@ public class Component : Object
 	public override string name { get => gameObject.name; set => gameObject.name = value; }
 
 	public T GetComponent<T>() => gameObject.GetComponent<T>();
+
+	public Component[] GetComponentsInChildren(Type type) => gameObject.GetComponentsInChildren(type);
 }
 
 public class Transform : Component
