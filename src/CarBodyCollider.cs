@@ -42,12 +42,12 @@ public class CarBodyCollider : MonoBehaviour
 			gameObject.transform.position = transform.position;
 			// Parenting the explosion to the car keeps it moving with the wreck.
 			gameObject.transform.SetParent(transform);
-			Transform transform2 = GameObject.Find("Bottom03").transform;
+			Transform bottom = GameObject.Find("Bottom03").transform;
 			// A fresh material is assigned before the texture is set, so only Bottom03 gets the
 			// wreck texture rather than a material it shares with other objects.
 			Material material = new Material(Shader.Find("Diffuse"));
-			transform2.GetComponent<Renderer>().material = material;
-			transform2.GetComponent<Renderer>().material.mainTexture = Object.Instantiate(Resources.Load("Destroy", typeof(Texture))) as Texture;
+			bottom.GetComponent<Renderer>().material = material;
+			bottom.GetComponent<Renderer>().material.mainTexture = Object.Instantiate(Resources.Load("Destroy", typeof(Texture))) as Texture;
 			if (GameObject.Find("Flames"))
 			{
 				GameObject.Find("Flames").SetActive(false);
@@ -81,10 +81,10 @@ public class CarBodyCollider : MonoBehaviour
 			GameObject gameObject = Object.Instantiate(Resources.Load("Prefab/explosion", typeof(GameObject))) as GameObject;
 			gameObject.transform.position = transform.position;
 			gameObject.transform.SetParent(transform);
-			Transform transform2 = GameObject.Find("Bottom03").transform;
+			Transform bottom = GameObject.Find("Bottom03").transform;
 			Material material = new Material(Shader.Find("Diffuse"));
-			transform2.GetComponent<Renderer>().material = material;
-			transform2.GetComponent<Renderer>().material.mainTexture = Object.Instantiate(Resources.Load("Destroy", typeof(Texture))) as Texture;
+			bottom.GetComponent<Renderer>().material = material;
+			bottom.GetComponent<Renderer>().material.mainTexture = Object.Instantiate(Resources.Load("Destroy", typeof(Texture))) as Texture;
 			if (GameObject.Find("Flames"))
 			{
 				GameObject.Find("Flames").SetActive(false);

@@ -90,8 +90,8 @@ public class CarCollisionDetection : MonoBehaviour
 			// Reads the checkpoint number from the last character of the object's name, so only 0
 			// to 9 can be represented and the name has to end in a digit. For example,
 			// "Checkpoint3" stores 3.
-			int num = UnityBuiltins.parseInt(other.gameObject.name.Substring(other.gameObject.name.Length - 1));
-			PlayerPrefs.SetInt("Checkpoint", num);
+			int checkpoint = UnityBuiltins.parseInt(other.gameObject.name.Substring(other.gameObject.name.Length - 1));
+			PlayerPrefs.SetInt("Checkpoint", checkpoint);
 			// Destroying the trigger stops the same checkpoint from firing again while this scene
 			// is loaded.
 			Object.Destroy(other.gameObject);
