@@ -14,10 +14,6 @@ public class CarBodyCollider : MonoBehaviour
 
 	public bool carDestroyed;
 
-	public CarBodyCollider()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}

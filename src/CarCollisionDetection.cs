@@ -21,10 +21,6 @@ public class CarCollisionDetection : MonoBehaviour
 
 	public GameObject Body2;
 
-	public CarCollisionDetection()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}
