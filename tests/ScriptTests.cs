@@ -2,9 +2,9 @@ using UnityEngine;
 using Xunit;
 
 // The stand-in's state is static: the tests share one class, run one at a time, and each starts anew.
-public class JobTests
+public class ScriptTests
 {
-	public JobTests()
+	public ScriptTests()
 	{
 		Program.Begin();
 		PlayerPrefs.DeleteAll();
